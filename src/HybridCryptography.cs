@@ -8,7 +8,7 @@ namespace DeepL.Models.Cryptography
     /// <summary>
     /// Class supporting encryption and decryption using hybrid combination of Rsa and Aes.
     /// </summary>
-    class HybridCryptography : ICryptography
+    public class HybridCryptography : ICryptography
     {
         private static readonly int cryptVersion;
 
