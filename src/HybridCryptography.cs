@@ -78,6 +78,8 @@ namespace DeepL.Models.Cryptography
                 var encryptionAesKeyIvLength = encryptionAesKeyIv.Length;
                 var encryptionAesKeyIvLengthAsBytes = BitConverter.GetBytes(encryptionAesKeyIvLength);
 
+                using (encryptionAesKey)
+                using (encryptor)
                 using (MemoryStream crypted = new MemoryStream())
                 {
                     crypted.Write(BitConverter.GetBytes(cryptVersion), 0, 4);
@@ -129,6 +131,7 @@ namespace DeepL.Models.Cryptography
                 // Bytes reserved for the length of the AES IV used by DeepL
                 byte[] deeplIvLength = new byte[4];
 
+                using (decryptionAesKey)
                 using (MemoryStream decrypted = new MemoryStream(encrypted))
                 {
                     // Read the version at the beginning - currently ignored
@@ -170,6 +173,7 @@ namespace DeepL.Models.Cryptography
 
                     // Create a decryptor using our decrypted AES Key and the AES IV we got from DeepL
                     ICryptoTransform decryptor = decryptionAesKey.CreateDecryptor(aesKey, iv);
+                    using (decryptor)
                     using (MemoryStream msDecrypted = new MemoryStream())
                     {
                         byte[] decryptedBytes = new byte[cryptedTextLength];
