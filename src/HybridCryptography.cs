@@ -132,19 +132,19 @@ namespace DeepL.Models.Cryptography
                 byte[] deeplIvLength = new byte[4];
 
                 using (decryptionAesKey)
-                using (MemoryStream decrypted = new MemoryStream(encrypted))
+                using (MemoryStream crypted = new MemoryStream(encrypted))
                 {
                     // Read the version at the beginning - currently ignored
-                    decrypted.Seek(0, SeekOrigin.Begin);
-                    decrypted.Read(version, 0, 4);
+                    crypted.Seek(0, SeekOrigin.Begin);
+                    crypted.Read(version, 0, 4);
 
                     // Read the length of the encrypted AES key
-                    decrypted.Seek(4, SeekOrigin.Begin);
-                    decrypted.Read(deeplAesKeyLength, 0, 3);
+                    crypted.Seek(4, SeekOrigin.Begin);
+                    crypted.Read(deeplAesKeyLength, 0, 3);
 
                     // Read the length of the IV
-                    decrypted.Seek(8, SeekOrigin.Begin);
-                    decrypted.Read(deeplIvLength, 0, 3);
+                    crypted.Seek(8, SeekOrigin.Begin);
+                    crypted.Read(deeplIvLength, 0, 3);
 
                     // Calculate the position where the actual crypted text begins
                     int encryptedAesKeyLength = BitConverter.ToInt32(deeplAesKeyLength, 0);
@@ -152,7 +152,7 @@ namespace DeepL.Models.Cryptography
                     int beginCryptedText = encryptedAesKeyLength + ivLength + 12;
                     
                     // Calculate the length of the crypted text
-                    int cryptedTextLength = (int)decrypted.Length - beginCryptedText;
+                    int cryptedTextLength = (int)crypted.Length - beginCryptedText;
 
                     // Create byte array to hold encryption key
                     byte[] encryptedAesKey = new byte[encryptedAesKeyLength];
@@ -161,12 +161,12 @@ namespace DeepL.Models.Cryptography
                     byte[] iv = new byte[ivLength];
 
                     // Read encrypted symmetric AES encryption key
-                    decrypted.Seek(12, SeekOrigin.Begin);
-                    decrypted.Read(encryptedAesKey, 0, encryptedAesKeyLength);
+                    crypted.Seek(12, SeekOrigin.Begin);
+                    crypted.Read(encryptedAesKey, 0, encryptedAesKeyLength);
 
                     // Read IV for the AES encryption
-                    decrypted.Seek(12 + encryptedAesKeyLength, SeekOrigin.Begin);
-                    decrypted.Read(iv, 0, ivLength);
+                    crypted.Seek(12 + encryptedAesKeyLength, SeekOrigin.Begin);
+                    crypted.Read(iv, 0, ivLength);
 
                     // Decrypt the AES encryption key using the private RSA key
                     byte[] aesKey = hybridKey.Rsa.Decrypt(encryptedAesKey, false);
@@ -177,11 +177,11 @@ namespace DeepL.Models.Cryptography
                     using (MemoryStream msDecrypted = new MemoryStream())
                     {
                         byte[] decryptedBytes = new byte[cryptedTextLength];
-                        decrypted.Seek(beginCryptedText, SeekOrigin.Begin);
+                        crypted.Seek(beginCryptedText, SeekOrigin.Begin);
                         using (CryptoStream cs = new CryptoStream(msDecrypted, decryptor, CryptoStreamMode.Write))
                         {
                             // Read the crypted text
-                            int readBytesCount = decrypted.Read(decryptedBytes, 0, cryptedTextLength);
+                            int readBytesCount = crypted.Read(decryptedBytes, 0, cryptedTextLength);
                             
                             // Write the decrypted text
                             cs.Write(decryptedBytes, 0, readBytesCount);
